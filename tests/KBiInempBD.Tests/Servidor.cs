@@ -14,7 +14,7 @@ namespace KBiInempBD.Tests
     public class Servidor : IDisposable
     {
         public readonly string Puerto;
-        public readonly List<string> Lineas = new List<string>();
+        private readonly List<string> Lineas = new List<string>();
         private Process proceso;
 
         public Servidor()
