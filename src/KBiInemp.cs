@@ -147,7 +147,8 @@ namespace KBiInempBD
         /// Rebuilds the channel from the last Set_Appserver arguments and replays the last login
         /// data. The service contract requires a session, so a new channel starts a new session
         /// that has to log in again. Set_Appserver and ProgramLogin must both have run first. A
-        /// login result of 1 becomes a COMException carrying the service's error text.
+        /// login result of 1, from the service or a failed connection, becomes a COMException carrying
+        /// its error text.
         /// </summary>
         private void InicializaServer()
         {
@@ -174,8 +175,8 @@ namespace KBiInempBD
                 return retorno;          
             }
             catch (System.ServiceModel.FaultException ex) { throw new COMException(ex.Message); }
-            catch (System.ServiceModel.CommunicationException ex) { p_data_out = 0; p_txtError = ex.Message; return 0; }
-            catch (TimeoutException ex) { p_data_out = 0; p_txtError = ex.Message; return 0; }
+            catch (System.ServiceModel.CommunicationException ex) { p_data_out = 0; p_txtError = ex.Message; return 1; }
+            catch (TimeoutException ex) { p_data_out = 0; p_txtError = ex.Message; return 1; }
             catch (Exception e) { throw new COMException(e.Message); }
         }
 
@@ -323,8 +324,8 @@ namespace KBiInempBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // Replaces the channel object without closing the previous one. Only the last channel
-            // is closed by Dispose.
+            // Aborts the channel it replaces, so that its connection is released.
+            if (com != null) ((System.ServiceModel.IClientChannel)(object)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<KBiInempBD.ServiceReference.IKBiInempWCF>(valueA, valueB).Channel;
         }
 

@@ -193,6 +193,11 @@ namespace KBiInempBD.Tests
             Ingresar("ana");
             servidor.Dispose();
             Assert.Contains(Inactividad, Assert.Throws<COMException>(() => cliente.BuscarFechaServidor()).Message);
+
+            servidor.Iniciar();
+            Ingresar("ana");
+            servidor.Dispose();
+            Assert.Equal(1, cliente.ProgramLogin(new object[] { "ana", "clave" }, out datos, out error));
             servidor.Iniciar();
         }
     }
