@@ -147,8 +147,8 @@ namespace KBiInempBD
         /// Rebuilds the channel from the last Set_Appserver arguments and replays the last login
         /// data. The service contract requires a session, so a new channel starts a new session
         /// that has to log in again. Set_Appserver and ProgramLogin must both have run first. A
-        /// login result of 1, from the service or a failed connection, becomes a COMException carrying
-        /// its error text.
+        /// login result of 1, from the service or a failed connection, becomes a COMException
+        /// carrying its error text.
         /// </summary>
         private void InicializaServer()
         {
