@@ -212,7 +212,7 @@ namespace KBiInempBD
         {
             try
             {
-                return (DateTime)com.BuscarFechaServidor();
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException ex) { throw new COMException(ex.Message); }
             catch (System.ServiceModel.CommunicationException ex) { throw new COMException(ex.GetType().FullName + "  " + Message); }
@@ -325,7 +325,7 @@ namespace KBiInempBD
             g_valueB = valueB;
 
             // Aborts the channel it replaces, so that its connection is released.
-            if (com != null) ((System.ServiceModel.IClientChannel)(object)com).Abort();
+            if (com != null) ((System.ServiceModel.IClientChannel)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<KBiInempBD.ServiceReference.IKBiInempWCF>(valueA, valueB).Channel;
         }
 
@@ -339,13 +339,13 @@ namespace KBiInempBD
         {
             if (com != null)
             {
-                if (((System.ServiceModel.IClientChannel)(object)com).State == System.ServiceModel.CommunicationState.Faulted)
+                if (((System.ServiceModel.IClientChannel)com).State == System.ServiceModel.CommunicationState.Faulted)
                 {
-                    ((System.ServiceModel.IClientChannel)(object)com).Abort();
+                    ((System.ServiceModel.IClientChannel)com).Abort();
                 }
                 else
                 {
-                    ((System.ServiceModel.ICommunicationObject)(System.ServiceModel.IClientChannel)(object)com).Close();
+                    ((System.ServiceModel.IClientChannel)com).Close();
                 }
             }
         }
