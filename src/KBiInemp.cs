@@ -237,9 +237,8 @@ namespace KBiInempBD
             try
             {
                 object[] lpDataOUT;
-                object[] lpArrPrograma = (object[])pArrPrograma;
 
-                com.BuscarPathProgramaArreglo(lpArrPrograma, pStParams, pStTipUsua, pStCodUsua, out lpDataOUT);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out lpDataOUT);
 
                 pDataOUT = lpDataOUT;
             }
@@ -253,11 +252,7 @@ namespace KBiInempBD
         {
             try
             {
-                object[] lPdataIN = (object[])pDataIN;
-
-                int retorno = com.GenerarRMT(lPdataIN);
-
-                return retorno;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex) { throw new COMException(ex.Message); }
             catch (System.ServiceModel.CommunicationException ex) { throw new COMException(ex.GetType().FullName + "  " + Message); }
@@ -269,9 +264,7 @@ namespace KBiInempBD
         {
             try
             {
-                object[] lPdataIN = (object[])pDataIN;
-
-                com.AsignaEmpresa(lPdataIN);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex) { throw new COMException(ex.Message); }
             catch (System.ServiceModel.CommunicationException ex) { throw new COMException(ex.GetType().FullName + "  " + Message); }
